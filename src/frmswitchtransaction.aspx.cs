@@ -408,7 +408,7 @@ public partial class MF_frmSwitchTransaction : FT.BasePage
         }
         catch (Exception ex)
         {
-            ErrorLog.WriteLog("frmSwitchTransaction.aspx", "btnSubmit_Click", ex.ToString());
+            ErrorLog.WriteLog("frmSwitchTransaction.aspx", "btnConfirm_Click", ex.ToString());
             Master.SetErrorMessage(MsgManager.GetMsgCodeValue("MF45"), false);
         }
     }
