@@ -181,6 +181,7 @@ public partial class MF_frmSwitchTransaction : FT.BasePage
         catch (Exception ex)
         {
             ErrorLog.WriteLog("frmSwitchTransaction.aspx", "Page_Load", ex.ToString());
+            Master.SetErrorMessage(MsgManager.GetMsgCodeValue("MF45"), false);
         }
     }
 
@@ -307,6 +308,7 @@ public partial class MF_frmSwitchTransaction : FT.BasePage
         catch (Exception ex)
         {
             ErrorLog.WriteLog("frmSwitchTransaction.aspx", "btnSubmit_Click", ex.ToString());
+            Master.SetErrorMessage(MsgManager.GetMsgCodeValue("MF45"), false);
         }
     }
 

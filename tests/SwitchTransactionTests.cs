@@ -126,6 +126,7 @@ public class SwitchTransactionTests
     [InlineData("Select", "rUnitsToBeSwitched", "0", "MF202 MF203")]
     [InlineData("102", "rUnitsToBeSwitched", "100.0001", "MF204")]
     [InlineData("102", "rAmountToBeSwitched", "2550.01", "MF204")]
+    [InlineData("102", "rUnitsToBeSwitched", "x", "MF45")]
     public void WrongOrderComesBackEditableWithItsMessages(string strScheme, string strOption, string strValue, string strCodes)
     {
         SignIn("C001", "N", FromHoldings);

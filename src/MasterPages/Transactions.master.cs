@@ -21,9 +21,9 @@ public class MF_MasterPages_Transactions : System.Web.UI.MasterPage
     public event EventHandler<EventArgs> btnClickedEvent;
 
     public string TransactionType { get; set; }
-    public string PageTitle { get { return Page.Title; } set { Page.Title = litPageTitle.Text = value; } }
+    public string PageTitle { set { Page.Title = litPageTitle.Text = value; } }
     public string ClientId { get { return txtClientId.Text.Trim(); } set { txtClientId.Text = value; } }
-    public bool EnabledClientId { get { return txtClientId.Enabled; } set { txtClientId.Enabled = value; } }
+    public bool EnabledClientId { set { txtClientId.Enabled = value; } }
     public string GroupId { get { return ddlGroupId.SelectedValue; } set { ddlGroupId.SelectedValue = value; } }
     public string ExchangeCode { get { return ddlExchange.SelectedValue; } set { ddlExchange.SelectedValue = value; } }
     public string FolioNo { get { return ddlFolio.SelectedValue; } }
