@@ -221,7 +221,7 @@ public partial class MF_frmSwitchTransaction : FT.BasePage
     /// <param name="strTransactionMode"></param>
     private void SetUserAMCTransactionDetails(string strUserId, string strGroupId, string strExchCode, string strSchemeCode, string strAMCCode, string strFolioNo, string strTransactionMode, TransactionDetails objTransactionDetails)
     {
-        GenericResponse _objGenericResponse = MFManager.GetUserAMCDetails(strUserId, strGroupId, Convert.ToInt32("1"), strSchemeCode, strAMCCode, strFolioNo, "P", "Y", "SIP", SessionManager.GetLoggedinUser.UserInfo.MFConString);
+        GenericResponse _objGenericResponse = MFManager.GetUserAMCDetails(strUserId, strGroupId, 1, strSchemeCode, strAMCCode, strFolioNo, "P", "Y", "SIP", SessionManager.GetLoggedinUser.UserInfo.MFConString);
         Master.TransactionType = "Switch";
         if (_objGenericResponse.ResponseStatus && _objGenericResponse.ResponseDataset.Tables.Count > 0)
         {
@@ -343,9 +343,9 @@ public partial class MF_frmSwitchTransaction : FT.BasePage
         {
             _objTransactionDetails.TransactionMode = Convert.ToString((int)GenericData.TransactionMode.Altered);
             string[] _strTransactionNo = hidTransactionNo.Value.Split("|".ToCharArray());
-            _objTransactionDetails.TransactionSeqNo = _strTransactionNo[0].ToString().Trim();
-            _objTransactionDetails.BaseTransactionSeqNo = _strTransactionNo[0].ToString().Trim();
-            _objTransactionDetails.InTransactionSeqNo = _strTransactionNo[1].ToString().Trim();
+            _objTransactionDetails.TransactionSeqNo = _strTransactionNo[0].Trim();
+            _objTransactionDetails.BaseTransactionSeqNo = _strTransactionNo[0].Trim();
+            _objTransactionDetails.InTransactionSeqNo = _strTransactionNo[1].Trim();
             _objTransactionDetails.LastUpdateTime = hidOrderTime.Value.Trim();
         }
         else
@@ -377,8 +377,7 @@ public partial class MF_frmSwitchTransaction : FT.BasePage
         _objTransactionDetails.Units = _dblRedeemUnits;
         _objTransactionDetails.Amount = _dblRedeemAmount;
 
-        GenericResponse _objResponse = Master.SubmitTransaction(_objTransactionDetails, strOEUIMode);
-        return _objResponse;
+        return Master.SubmitTransaction(_objTransactionDetails, strOEUIMode);
     }
 
     /// <summary>
