@@ -320,10 +320,10 @@ public partial class MF_frmSwitchTransaction : FT.BasePage
     private string PrepareDisplayMessage(List<string> lstMessages)
     {
         StringBuilder sbMessages = new StringBuilder();
-        foreach (string _strMessages in lstMessages)
+        foreach (string _strMessage in lstMessages)
         {
             sbMessages.Append("<br/><li>");
-            sbMessages.Append(_strMessages);
+            sbMessages.Append(_strMessage);
         }
         return sbMessages.ToString();
     }
@@ -342,10 +342,10 @@ public partial class MF_frmSwitchTransaction : FT.BasePage
         if (hidTransactionMode.Value == Convert.ToString((int)GenericData.TransactionMode.Altered))
         {
             _objTransactionDetails.TransactionMode = Convert.ToString((int)GenericData.TransactionMode.Altered);
-            string[] _strTransactionNo = hidTransactionNo.Value.Split("|".ToCharArray());
-            _objTransactionDetails.TransactionSeqNo = _strTransactionNo[0].Trim();
-            _objTransactionDetails.BaseTransactionSeqNo = _strTransactionNo[0].Trim();
-            _objTransactionDetails.InTransactionSeqNo = _strTransactionNo[1].Trim();
+            string[] _arrTransactionNo = hidTransactionNo.Value.Split("|".ToCharArray());
+            _objTransactionDetails.TransactionSeqNo = _arrTransactionNo[0].Trim();
+            _objTransactionDetails.BaseTransactionSeqNo = _arrTransactionNo[0].Trim();
+            _objTransactionDetails.InTransactionSeqNo = _arrTransactionNo[1].Trim();
             _objTransactionDetails.LastUpdateTime = hidOrderTime.Value.Trim();
         }
         else
